@@ -869,6 +869,17 @@ namespace No_Luca_No {
         MySoundBank.PlayCue("click"); Back_Pressed = true; B_Pressed = true;
       }
     }
+    /// <summary>
+    /// Sets what Highscores_Draw shows: each row's score as text, and the scale of its name, the
+    /// score column's 0.75 unless the name, right-aligned at x 540, would then reach past the
+    /// table's left margin at x 128.
+    /// </summary>
+    void Highscores_Init() {
+      for (int x = 0; x < Highscore.Score.Length; x++) {
+        Highscore.Display[x] = Highscore.Score[x].Score.ToString();
+        Highscore.Scale[x] = Math.Min(0.75f, (540 - 128) / Font.MeasureString(Highscore.Score[x].Name).X);
+      }
+    }
     void Highscores_Draw() {
       spriteBatch.Draw(image_highscores, Vector2.Zero, Color.White);
       spriteBatch.DrawString(Font, "NAME", new Vector2(540, 213), Color.Black, 0, new Vector2(Font.MeasureString("NAME").X, Font.MeasureString("0").Y / 2), 1, SpriteEffects.None, 0);
