@@ -5,6 +5,9 @@ namespace Microsoft.Xna.Framework.Input
 {
 	public static class GamePad
 	{
+		static readonly Keys[] buttonKeys = { Keys.Enter, Keys.Escape, Keys.Z, Keys.X, Keys.C, Keys.V, Keys.Up, Keys.Down, Keys.Left, Keys.Right };
+		static readonly Buttons[] buttons = { Buttons.Start, Buttons.Back, Buttons.A, Buttons.B, Buttons.X, Buttons.Y, Buttons.DPadUp, Buttons.DPadDown, Buttons.DPadLeft, Buttons.DPadRight };
+
 		/// <summary>
 		/// While set, pad One reports this state instead of the keyboard's. Only a test sets it.
 		/// </summary>
@@ -17,8 +20,6 @@ namespace Microsoft.Xna.Framework.Input
 			KeyboardState keys = Keyboard.GetState();
 			Vector2 left = Stick(keys, Keys.A, Keys.D, Keys.S, Keys.W), right = Stick(keys, Keys.J, Keys.L, Keys.K, Keys.I);
 			float leftTrigger = keys.IsKeyDown(Keys.Q) ? 1f : 0f, rightTrigger = keys.IsKeyDown(Keys.E) ? 1f : 0f;
-			Keys[] buttonKeys = { Keys.Enter, Keys.Escape, Keys.Z, Keys.X, Keys.C, Keys.V, Keys.Up, Keys.Down, Keys.Left, Keys.Right };
-			Buttons[] buttons = { Buttons.Start, Buttons.Back, Buttons.A, Buttons.B, Buttons.X, Buttons.Y, Buttons.DPadUp, Buttons.DPadDown, Buttons.DPadLeft, Buttons.DPadRight };
 			System.Collections.Generic.List<Buttons> pressed = new System.Collections.Generic.List<Buttons>();
 			for (int x = 0; x < buttonKeys.Length; x++) if (keys.IsKeyDown(buttonKeys[x])) pressed.Add(buttons[x]);
 			return new GamePadState(left, right, leftTrigger, rightTrigger, pressed.ToArray());

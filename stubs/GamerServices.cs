@@ -57,14 +57,12 @@ namespace Microsoft.Xna.Framework.GamerServices
 
 	public static class Guide
 	{
-		static Dialog open;
-
 		/// <summary>
 		/// Only a test's own call may set it false.
 		/// </summary>
 		public static bool IsTrialMode { get; set; } = true;
 		public static NotificationPosition NotificationPosition { get; set; }
-		public static bool IsVisible { get { return open != null; } }
+		public static bool IsVisible { get { return Showing != null; } }
 
 		public static void ShowSignIn(int paneCount, bool onlineOnly) { Gamer.SignedInGamers.SignIn(); }
 
@@ -89,9 +87,9 @@ namespace Microsoft.Xna.Framework.GamerServices
 
 		static IAsyncResult Open(Dialog dialog, AsyncCallback callback, object state)
 		{
-			if (open != null) throw new InvalidOperationException("The Guide is already showing.");
+			if (Showing != null) throw new InvalidOperationException("The Guide is already showing.");
 			dialog.Result = new StandInAsyncResult(callback, state);
-			open = dialog;
+			Showing = dialog;
 			return dialog.Result;
 		}
 
@@ -100,7 +98,7 @@ namespace Microsoft.Xna.Framework.GamerServices
 		/// </summary>
 		internal static void Update(Func<Buttons, bool> wentDown)
 		{
-			Dialog dialog = open;
+			Dialog dialog = Showing;
 			if (dialog == null) return;
 			object answer = null; bool answered = false;
 			if (dialog.Typed != null) {
@@ -113,7 +111,7 @@ namespace Microsoft.Xna.Framework.GamerServices
 				if (wentDown(Buttons.A)) { answer = dialog.Focus; answered = true; }
 				else if (wentDown(Buttons.B)) answered = true;
 			}
-			if (answered) { open = null; dialog.Result.Complete(answer, false); }
+			if (answered) { Showing = null; dialog.Result.Complete(answer, false); }
 		}
 
 		/// <summary>
@@ -121,12 +119,16 @@ namespace Microsoft.Xna.Framework.GamerServices
 		/// </summary>
 		internal static void Type(char character, SpriteFont font)
 		{
-			if (open == null || open.Typed == null) return;
-			if (character == '\b') { if (open.Typed.Length > 0) open.Typed.Length--; }
-			else if (font.Characters.Contains(character)) open.Typed.Append(character);
+			StringBuilder typed = Showing == null ? null : Showing.Typed;
+			if (typed == null) return;
+			if (character == '\b') { if (typed.Length > 0) typed.Length--; }
+			else if (font.Characters.Contains(character)) typed.Append(character);
 		}
 
-		internal static Dialog Showing { get { return open; } set { open = value; } }
+		/// <summary>
+		/// The open message box or text entry, or null.
+		/// </summary>
+		internal static Dialog Showing { get; set; }
 	}
 
 	class Dialog
