@@ -2,7 +2,8 @@
 // MonoGame does not have and these machines cannot host. One local profile is signed in on pad
 // One, named after the machine's user, not a guest and not signed in to LIVE. The game stays in
 // trial: the marketplace sells nothing, and only a test's own call may change IsTrialMode. Message
-// boxes and text entry are drawn over the game and answered with the player's pad.
+// boxes and text entry are drawn over the game and answered with the player's pad; a dialog stays up
+// until the answering button is let go.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -94,24 +95,29 @@ namespace Microsoft.Xna.Framework.GamerServices
 		}
 
 		/// <summary>
-		/// Runs the open dialog on one frame of its player's pad: a button acts on the frame it goes down.
+		/// Runs the open dialog on one frame of its player's pad: a button chooses on the frame it goes
+		/// down, and the dialog closes, handing on the answer, once that button is released, so the game
+		/// never sees the press that answered it.
 		/// </summary>
-		internal static void Update(Func<Buttons, bool> wentDown)
+		internal static void Update(GamePadState pad, GamePadState last)
 		{
 			Dialog dialog = Showing;
 			if (dialog == null) return;
-			object answer = null; bool answered = false;
+			if (dialog.Chosen != null) {
+				if (pad.IsButtonUp(dialog.Chosen.Value)) { Showing = null; dialog.Result.Complete(dialog.Answer, false); }
+				return;
+			}
+			Func<Buttons, bool> wentDown = b => pad.IsButtonDown(b) && !last.IsButtonDown(b);
 			if (dialog.Typed != null) {
-				if (wentDown(Buttons.Start)) { answer = dialog.Typed.ToString(); answered = true; }
-				else if (wentDown(Buttons.Back)) answered = true;
+				if (wentDown(Buttons.Start)) { dialog.Answer = dialog.Typed.ToString(); dialog.Chosen = Buttons.Start; }
+				else if (wentDown(Buttons.Back)) dialog.Chosen = Buttons.Back;
 			}
 			else {
 				if (wentDown(Buttons.DPadUp) && dialog.Focus > 0) dialog.Focus--;
 				if (wentDown(Buttons.DPadDown) && dialog.Focus < dialog.Buttons.Count - 1) dialog.Focus++;
-				if (wentDown(Buttons.A)) { answer = dialog.Focus; answered = true; }
-				else if (wentDown(Buttons.B)) answered = true;
+				if (wentDown(Buttons.A)) { dialog.Answer = dialog.Focus; dialog.Chosen = Buttons.A; }
+				else if (wentDown(Buttons.B)) dialog.Chosen = Buttons.B;
 			}
-			if (answered) { Showing = null; dialog.Result.Complete(answer, false); }
 		}
 
 		/// <summary>
@@ -141,6 +147,11 @@ namespace Microsoft.Xna.Framework.GamerServices
 		/// The text being entered; null for a message box.
 		/// </summary>
 		public StringBuilder Typed;
+		/// <summary>
+		/// The button that answered, held until it is released; null until then.
+		/// </summary>
+		public Buttons? Chosen;
+		public object Answer;
 		public StandInAsyncResult Result;
 	}
 
@@ -174,10 +185,7 @@ namespace Microsoft.Xna.Framework.GamerServices
 			GamePadState[] now = new GamePadState[4];
 			for (int x = 0; x < 4; x++) now[x] = GamePad.GetState((PlayerIndex)x);
 			Dialog dialog = Guide.Showing;
-			if (dialog != null) {
-				GamePadState pad = now[(int)dialog.Player], last = before[(int)dialog.Player];
-				Guide.Update(b => pad.IsButtonDown(b) && !last.IsButtonDown(b));
-			}
+			if (dialog != null) Guide.Update(now[(int)dialog.Player], before[(int)dialog.Player]);
 			Array.Copy(now, before, 4);
 		}
 

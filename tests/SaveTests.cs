@@ -18,6 +18,19 @@ namespace No_Luca_No.Tests
 			using (Stream stream = File.OpenRead(file)) return (SaveGameData)new XmlSerializer(typeof(SaveGameData)).Deserialize(stream);
 		}
 
+		/// <summary>
+		/// From boot, a round lost with 500 points, up to the name entry that the score opens.
+		/// </summary>
+		static void LoseWithAQualifyingScore(GameDriver d)
+		{
+			d.ToMenu();
+			d.Pick(0, "Play");
+			d.Set("Score", 500); d.Set("Score_Target", 500);
+			d.Until(() => d.Get<bool>("Lose"));
+			d.Press(Buttons.A);
+			d.Until(() => Guide.IsVisible, 5);
+		}
+
 		[Fact]
 		public void TheFirstRunCreatesTheSaveWithTheEmptyTable()
 		{
@@ -53,18 +66,28 @@ namespace No_Luca_No.Tests
 		public void AQualifyingFullGameLossIsNamedSortedSavedAndShown()
 		{
 			GameDriver.Run(d => {
-				d.ToMenu();
-				d.Pick(0, "Play");
-				d.Set("Score", 500); d.Set("Score_Target", 500);
-				d.Until(() => d.Get<bool>("Lose"));
-				d.Press(Buttons.A);
-				d.Until(() => Guide.IsVisible, 5);
+				LoseWithAQualifyingScore(d);
 				d.Press(Buttons.Start); // takes the gamertag offered
 				d.Until(() => d.Screen == "Highscores" && d.Idle);
 				Assert.Equal(Environment.UserName, d.Get<Score[]>("Highscore.Score")[0].Name);
 				Assert.Equal("500", d.Get<string[]>("Highscore.Display")[0]);
 				Assert.Equal("0", d.Get<string[]>("Highscore.Display")[1]);
 				Assert.Equal(500, Read(d.SaveFile).Scores[0].Score);
+			}, full: true);
+		}
+
+		[Fact]
+		public void BackHeldToCancelTheNameEntryKeepsTheGamertagAndGoesStraightToTheTable()
+		{
+			GameDriver.Run(d => {
+				LoseWithAQualifyingScore(d);
+				d.Hold(Buttons.Back); d.Frames(10); // a real press lasts several frames
+				d.Hold();
+				d.Until(() => d.Screen == "Highscores" && d.Idle, 300);
+				Assert.False(Guide.IsVisible);
+				Assert.False(d.Get<bool>("Error.Show"));
+				Assert.Equal(Environment.UserName, d.Get<Score[]>("Highscore.Score")[0].Name);
+				Assert.Equal(Environment.UserName, Read(d.SaveFile).Scores[0].Name);
 			}, full: true);
 		}
 
