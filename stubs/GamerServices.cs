@@ -95,14 +95,13 @@ namespace Microsoft.Xna.Framework.GamerServices
 		}
 
 		/// <summary>
-		/// Runs the open dialog on one frame of its player's pad: a button chooses on the frame it goes
-		/// down, and the dialog closes, handing on the answer, once that button is released, so the game
-		/// never sees the press that answered it.
+		/// Runs the open dialog (its caller checks that one is open) on one frame of its player's pad: a
+		/// button chooses on the frame it goes down, and the dialog closes, handing on the answer, once
+		/// that button is released, so the game never sees the press that answered it.
 		/// </summary>
 		internal static void Update(GamePadState pad, GamePadState last)
 		{
 			Dialog dialog = Showing;
-			if (dialog == null) return;
 			if (dialog.Chosen != null) {
 				if (pad.IsButtonUp(dialog.Chosen.Value)) { Showing = null; dialog.Result.Complete(dialog.Answer, false); }
 				return;
