@@ -815,7 +815,10 @@ namespace No_Luca_No {
                 }
               }
             }
-            else if (Cat.Is_Moving && Cat.X > 1280 - image_cat.Width) Cat.X -= Cat.Speed;
+            else if (Cat.Is_Moving && Cat.X > 1280 - image_cat.Width) {
+              Cat.X -= Cat.Speed;
+              if (Cat.X <= 1280 - image_cat.Width) { Lose = true; Cat.Is_Licking = true; Cat.Lick = 0; Cat.Lick_Stage = 0; MySoundBank.PlayCue("final"); }
+            }
           }
           else {
             // With no shove the hand drifts back to (800, 800). Reaching it ends Reset, and

@@ -59,6 +59,21 @@ namespace No_Luca_No.Tests
 		}
 
 		[Fact]
+		public void TheCatReachingItsStopWhileTheHandIsStillOnItsWayLoses()
+		{
+			GameDriver.Run(d => {
+				d.ToMenu();
+				d.Pick(0, "Play");
+				d.Until(() => d.Get<bool>("Cat.Is_Moving") && d.Get<float>("Cat.X") < 895);
+				d.Sticks(Vector2.Zero, Right);
+				d.Until(() => d.Get<bool>("Lose"), 60);
+				Assert.True(d.Get<bool>("Cat.Is_Licking"));
+				Assert.InRange(d.Get<float>("Cat.X"), 880f - 3, 880f);
+				Assert.Equal(0, d.Get<int>("Score_Target"));
+			});
+		}
+
+		[Fact]
 		public void TheTrialFreezesAfterTwelvePushesAndAOffersTheUnlock()
 		{
 			GameDriver.Run(d => {
