@@ -679,16 +679,16 @@ namespace No_Luca_No {
           // Draw Pause Menu
           if (player.State != MediaState.Stopped) videoTexture = player.GetTexture();
           if (videoTexture != null) spriteBatch.Draw(videoTexture, new Vector2(640, 390), null, Color.White, 0, new Vector2(videoTexture.Width / 2, videoTexture.Height / 2), 1.0f, SpriteEffects.None, 0);
-          spriteBatch.Draw(image_sdg_bar, new Vector2(640 - image_sdg_bar.Width / 2, 360 + videoTexture.Height / 2 - image_sdg_bar.Height / 2), Color.White);
-          if (Pause_Counter < 15) spriteBatch.DrawString(Font, "PAUSE", new Vector2(640 - Font.MeasureString("PAUSE").X / 2, 360 + videoTexture.Height / 2 - Font.MeasureString("0").Y / 2 + 2), Color.Yellow, 0, Vector2.Zero, 1f, SpriteEffects.None, 0);
-          spriteBatch.Draw(image_control_b, new Vector2(1152 - image_control_b.Width, 360 + videoTexture.Height / 2 - image_control_b.Height / 2), Color.White);
-          spriteBatch.DrawString(Font, "RETURN TO GAME", new Vector2(1152 - image_control_b.Width - 5 - Font.MeasureString("RETURN TO GAME").X, 360 + videoTexture.Height / 2 - Font.MeasureString("0").Y / 2 + 2), Color.White, 0, Vector2.Zero, 1f, SpriteEffects.None, 0);
-          spriteBatch.Draw(image_control_back, new Vector2(128, 360 + videoTexture.Height / 2 - image_control_back.Height / 2), Color.White);
-          spriteBatch.DrawString(Font, "QUIT GAME", new Vector2(128 + image_control_back.Width + 5, 360 + videoTexture.Height / 2 - Font.MeasureString("0").Y / 2 + 2), Color.White, 0, Vector2.Zero, 1f, SpriteEffects.None, 0);
+          spriteBatch.Draw(image_sdg_bar, new Vector2(640 - image_sdg_bar.Width / 2, 360 + video.Height / 2 - image_sdg_bar.Height / 2), Color.White);
+          if (Pause_Counter < 15) spriteBatch.DrawString(Font, "PAUSE", new Vector2(640 - Font.MeasureString("PAUSE").X / 2, 360 + video.Height / 2 - Font.MeasureString("0").Y / 2 + 2), Color.Yellow, 0, Vector2.Zero, 1f, SpriteEffects.None, 0);
+          spriteBatch.Draw(image_control_b, new Vector2(1152 - image_control_b.Width, 360 + video.Height / 2 - image_control_b.Height / 2), Color.White);
+          spriteBatch.DrawString(Font, "RETURN TO GAME", new Vector2(1152 - image_control_b.Width - 5 - Font.MeasureString("RETURN TO GAME").X, 360 + video.Height / 2 - Font.MeasureString("0").Y / 2 + 2), Color.White, 0, Vector2.Zero, 1f, SpriteEffects.None, 0);
+          spriteBatch.Draw(image_control_back, new Vector2(128, 360 + video.Height / 2 - image_control_back.Height / 2), Color.White);
+          spriteBatch.DrawString(Font, "QUIT GAME", new Vector2(128 + image_control_back.Width + 5, 360 + video.Height / 2 - Font.MeasureString("0").Y / 2 + 2), Color.White, 0, Vector2.Zero, 1f, SpriteEffects.None, 0);
           spriteBatch.Draw(image_video_title, new Vector2(640, 72), null, Color.White, 0, new Vector2(image_video_title.Width / 2, 0), 1.0f, SpriteEffects.None, 0);
-          spriteBatch.Draw(image_control_a, new Vector2(128 + image_volume1.Width + 5 + (image_control_a.Width / 2), 360 - videoTexture.Height / 2), null, Color.White, 0, new Vector2(image_control_a.Width / 2, image_control_a.Height / 2), 1.0f, SpriteEffects.None, 0);
-          if (player.Volume == 0) spriteBatch.Draw(image_volume0, new Vector2(128, 360 - videoTexture.Height / 2), null, Color.White, 0, new Vector2(0, image_volume0.Height / 2), 1.0f, SpriteEffects.None, 0);
-          else spriteBatch.Draw(image_volume1, new Vector2(128, 360 - videoTexture.Height / 2), null, Color.White, 0, new Vector2(0, image_volume1.Height / 2), 1.0f, SpriteEffects.None, 0);
+          spriteBatch.Draw(image_control_a, new Vector2(128 + image_volume1.Width + 5 + (image_control_a.Width / 2), 360 - video.Height / 2), null, Color.White, 0, new Vector2(image_control_a.Width / 2, image_control_a.Height / 2), 1.0f, SpriteEffects.None, 0);
+          if (player.Volume == 0) spriteBatch.Draw(image_volume0, new Vector2(128, 360 - video.Height / 2), null, Color.White, 0, new Vector2(0, image_volume0.Height / 2), 1.0f, SpriteEffects.None, 0);
+          else spriteBatch.Draw(image_volume1, new Vector2(128, 360 - video.Height / 2), null, Color.White, 0, new Vector2(0, image_volume1.Height / 2), 1.0f, SpriteEffects.None, 0);
         }
       }
     }
