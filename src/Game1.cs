@@ -1035,7 +1035,7 @@ namespace No_Luca_No {
         // so the next frame tries again.
         if (!Guide.IsVisible && Error.Requested) {
           try {
-            Error.Result = Guide.BeginShowMessageBox(Error.Player, Error.Title, Error.Text, Error.Buttons, 0, MessageBoxIcon.Alert, null, null);
+            Error.Result = Guide.BeginShowMessageBox(Error.Player, Error.Title, Error.Text, Error.Buttons, 0, Error.Alert, null, null);
             Error.Requested = false;
           }
           catch {
@@ -1068,13 +1068,13 @@ namespace No_Luca_No {
         // LoadData's catch block inspects.
         IAsyncResult Container_Result = Storage_Device.BeginOpenContainer(File_Name, null, null);
         Container_Result.AsyncWaitHandle.WaitOne();
-        StorageContainer Storage_Container = Storage_Device.EndOpenContainer(Container_Result);
+        using StorageContainer Storage_Container = Storage_Device.EndOpenContainer(Container_Result);
         Container_Result.AsyncWaitHandle.Close();
         string filename = File_Name + ".sav";
         // Delete File
         if (Storage_Container.FileExists(filename)) Storage_Container.DeleteFile(filename);
         //--- Save ---
-        Stream stream = Storage_Container.CreateFile(filename);
+        using Stream stream = Storage_Container.CreateFile(filename);
         XmlSerializer serializer = new XmlSerializer(typeof(SaveGameData));
         Save_Set();
         serializer.Serialize(stream, savegamedata);
@@ -1115,7 +1115,7 @@ namespace No_Luca_No {
               Storage_Container.Dispose(); DataLoaded = true; return;
             }
             // Load File
-            Stream stream = Storage_Container.OpenFile(filename, FileMode.Open);
+            using Stream stream = Storage_Container.OpenFile(filename, FileMode.Open);
             XmlSerializer serializer = new XmlSerializer(typeof(SaveGameData));
             savegamedata = (SaveGameData)serializer.Deserialize(stream);
             //--- Load ---
@@ -1128,7 +1128,7 @@ namespace No_Luca_No {
       catch {
         if (Container_Result == null) Error_Call((PlayerIndex)Primary_Pad, "Load Cancelled", "A Storage Device is required to play this game", new List<string>() { "Ok" }, MessageBoxIcon.Warning);
         else if (Storage_Container == null) Error_Call((PlayerIndex)Primary_Pad, "Load Interrupted", "The Storage Device was removed while loading", new List<string>() { "Ok" }, MessageBoxIcon.Warning);
-        else Error_Call((PlayerIndex)Primary_Pad, "Save Corrupt", "Your SAVE file may have become corrupted.  Return to the Dashboard and delete " + File_Name + " from your Storage Device", new List<string>() { "Ok" }, MessageBoxIcon.Warning);
+        else { Storage_Container.Dispose(); Error_Call((PlayerIndex)Primary_Pad, "Save Corrupt", "Your SAVE file may have become corrupted.  Return to the Dashboard and delete " + File_Name + " from your Storage Device", new List<string>() { "Ok" }, MessageBoxIcon.Warning); }
         Press_Start = true;
         FadeTo(state.Title);
       }
