@@ -1042,12 +1042,10 @@ namespace No_Luca_No {
           }
         }
         if (!Error.Requested && Error.Result.IsCompleted) {
-          int? result = new int?();
           // Results are dispatched by the box title. For "WARNING", button 1 ("Return To Title
           // Screen") stops the video and returns to the title.
           if (Error.Title == "WARNING") {
-            result = Guide.EndShowMessageBox(Error.Result);
-            if (result.HasValue) { if (result.GetValueOrDefault() == 1 && result.HasValue) { player.Stop(); FadeTo(state.Title); } }
+            if (Guide.EndShowMessageBox(Error.Result) == 1) { player.Stop(); FadeTo(state.Title); }
           }
           else if (Error.Title == "Select Storage Device" || Error.Title == "Memory Unit Removed") {
             if (Error.Title == "Memory Unit Removed") Error.No_Load = true;
