@@ -188,7 +188,7 @@ namespace No_Luca_No {
       FadeScreen();
       // Overlay opacity is Fade / Fade_Speed. At Fade_Speed 15, Fade 5 gives 33% black and Fade 15
       // gives full black, where the screen switch happens.
-      if (Fade > 0) spriteBatch.Draw(image_box, new Rectangle(0, 0, 1280, 720), new Color(0, 0, 0) * MathHelper.Lerp(0f, 1f, (float)Fade / (float)Fade_Speed));
+      if (Fade > 0) spriteBatch.Draw(image_box, new Rectangle(0, 0, 1280, 720), Color.Black * ((float)Fade / Fade_Speed));
       // Done
       spriteBatch.End(); base.Draw(gameTime);
     }
@@ -521,7 +521,7 @@ namespace No_Luca_No {
     /// </summary>
     void SDG_Draw() {
       int pos_y = 300, pos_y_2 = 154;
-      spriteBatch.Draw(image_sdg_back, Vector2.Zero, new Color(255, 255, 255, 255));
+      spriteBatch.Draw(image_sdg_back, Vector2.Zero, Color.White);
       spriteBatch.Draw(image_sdg_coin, new Vector2(640, 467), null, Color.White, MathHelper.ToRadians(Coin), new Vector2(image_sdg_coin.Width / 2, image_sdg_coin.Height / 2), 1.0f, SpriteEffects.None, 0);
       spriteBatch.Draw(image_sdg_logo, new Vector2(640, 467), null, Color.White, 0, new Vector2(image_sdg_logo.Width / 2, image_sdg_logo.Height / 2), 1.0f, SpriteEffects.None, 0);
       spriteBatch.Draw(image_sdg_bar, new Vector2(640 - image_sdg_bar.Width / 2, 72), Color.White);
