@@ -612,7 +612,7 @@ namespace No_Luca_No {
           }
         }
         Cat_Move();
-        Flash++; if ((Flash >= 30)) Flash = 0;
+        Flash++; if (Flash >= 30) Flash = 0;
         // The score counts up to Score_Target with a growing step. Score_Inc goes 1, 1.25, 1.5 …,
         // cast to int, so steps are 1,1,1,1,2,… The final step clamps to the target and resets the
         // step to 1. A tick plays every 5 frames.
@@ -942,7 +942,7 @@ namespace No_Luca_No {
       }
       // SaveGameRequested == 30 marks the frame the save was requested; then the fade goes to the
       // table. With no qualifying score, the fade goes to the title.
-      if ((!Highscore.New || SaveGameRequested == 30)) {
+      if (!Highscore.New || SaveGameRequested == 30) {
         if (SaveGameRequested == 30) FadeTo(state.Highscores);
         else FadeTo(state.Title);
       }
