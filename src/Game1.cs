@@ -904,8 +904,8 @@ namespace No_Luca_No {
     void Highscores_Name_Entry() {
       if (Highscore.Keyboard_Result == null) {
         Highscore.New = false;
-        // Entered stays true through the keyboard round trip. Once New clears, line 704 turns it
-        // into a single save request.
+        // Entered stays true through the keyboard round trip. Once New clears, the check after
+        // this block turns it into a single save request.
         if (!Highscore.Entered && Score > Highscore.Score[Highscore.Score.Length - 1].Score) { Highscore.Entered = true; Highscore.New = true; }
       }
       if (!Highscore.New && Highscore.Entered) { Highscore.Entered = false; SaveGameRequested = 30; }
