@@ -702,14 +702,14 @@ namespace No_Luca_No {
       if (!Control.IsConnected) Error_Call((PlayerIndex)Primary_Pad, "GAMEPAD " + (Primary_Pad + 1) + " DISCONNECTED", "Your Xbox 360 Gamepad has become disconnected!", new List<string>() { "Ok" }, MessageBoxIcon.Alert);
       // The left stick moves the ball up to 35 px per frame. Y is subtracted because stick up is
       // positive while screen Y grows downward.
-      Ball.Postition.X += Control.ThumbSticks.Left.X * 35;
-      Ball.Postition.Y -= Control.ThumbSticks.Left.Y * 35;
+      Ball.Position.X += Control.ThumbSticks.Left.X * 35;
+      Ball.Position.Y -= Control.ThumbSticks.Left.Y * 35;
       // The right stick maps -1..1 to a ±25 px jiggle around the ball position, not a move.
       Ball.Offset.X = MathHelper.Lerp(-25, 25, (Control.ThumbSticks.Right.X + 1) / 2);
       Ball.Offset.Y = MathHelper.Lerp(25, -25, (Control.ThumbSticks.Right.Y + 1) / 2);
       // Keeps the ball inside 128..1152 by 72..648, the 10% margin on each side of the 1280x720
       // screen.
-      Ball.Postition = new Vector2(MathHelper.Clamp(Ball.Postition.X, 128, 1152), MathHelper.Clamp(Ball.Postition.Y, 72, 648));
+      Ball.Position = new Vector2(MathHelper.Clamp(Ball.Position.X, 128, 1152), MathHelper.Clamp(Ball.Position.Y, 72, 648));
       // The bell plays once each time the right stick leaves centre. It re-arms only when the
       // stick returns to zero.
       if (Control.ThumbSticks.Right != Vector2.Zero) {
@@ -729,7 +729,7 @@ namespace No_Luca_No {
       // Control is the state read in Cat_Toy_Nav this frame.
       spriteBatch.Draw(image_cat, new Vector2(MathHelper.Lerp(-image_cat.Width, 0, Control.Triggers.Left), 720 - image_cat.Height), null, Color.White, 0, Vector2.Zero, 1.0f, SpriteEffects.FlipHorizontally, 0);
       spriteBatch.Draw(image_cat, new Vector2(MathHelper.Lerp(1280, 1280 - image_cat.Width, Control.Triggers.Right), 720 - image_cat.Height), null, Color.White, 0, Vector2.Zero, 1.0f, SpriteEffects.None, 0);
-      spriteBatch.Draw(image_ball, Ball.Postition + Ball.Offset, null, Color.White, 0, new Vector2(image_ball.Width / 2, image_ball.Height / 2), 1.0f, SpriteEffects.None, 0);
+      spriteBatch.Draw(image_ball, Ball.Position + Ball.Offset, null, Color.White, 0, new Vector2(image_ball.Width / 2, image_ball.Height / 2), 1.0f, SpriteEffects.None, 0);
     }
     /// <summary>
     /// Frozen once the trial's 12 pushes are used. Otherwise the cat counts down Wait before

@@ -153,7 +153,7 @@ namespace No_Luca_No
 	/// </summary>
 	class BellBall
 	{
-		public Vector2 Postition = new Vector2(640, 360); //1280x720
+		public Vector2 Position = new Vector2(640, 360); //1280x720
 		public Vector2 Offset;
 		public bool Play_Bell;
 	}

@@ -125,7 +125,7 @@ namespace No_Luca_No.Tests
 				d.Pick(1, "CatToy");
 				d.Sticks(Right, Vector2.Zero);
 				d.Frames(40);
-				Assert.Equal(1152f, d.Get<Vector2>("Ball.Postition").X);
+				Assert.Equal(1152f, d.Get<Vector2>("Ball.Position").X);
 				d.Sticks(Vector2.Zero, Right, 1, 1);
 				d.Frames(2);
 				Assert.Equal(25f, d.Get<Vector2>("Ball.Offset").X);
