@@ -542,11 +542,11 @@ namespace No_Luca_No {
       else {
         // The incoming cover is redrawn on top with wrap-around, so sliding from cover 0 or 46
         // still shows its neighbour on the far end.
-        int temp;
-        if (SDG.Move_Speed < 0) temp = SDG.Image + 1; else temp = SDG.Image - 1;
-        if (temp < 0) temp = image_covers.Length - 1;
-        if (temp > image_covers.Length - 1) temp = 0;
-        spriteBatch.Draw(image_covers[temp], new Vector2(640 + (temp * SDG.Duration_Max) - (SDG.Image * SDG.Duration_Max) + SDG.Move_Amount, pos_y), null, Color.White, 0, new Vector2(image_covers[temp].Width / 2, image_covers[temp].Height / 2), MathHelper.Lerp(0.3f, 0.25f - 0.0001f * Math.Abs(640 + (temp * SDG.Duration_Max) - (SDG.Image * SDG.Duration_Max) + SDG.Move_Amount - 640), (float)SDG.Move_Duration / SDG.Duration_Max), SpriteEffects.None, 0);
+        int incoming;
+        if (SDG.Move_Speed < 0) incoming = SDG.Image + 1; else incoming = SDG.Image - 1;
+        if (incoming < 0) incoming = image_covers.Length - 1;
+        if (incoming > image_covers.Length - 1) incoming = 0;
+        spriteBatch.Draw(image_covers[incoming], new Vector2(640 + (incoming * SDG.Duration_Max) - (SDG.Image * SDG.Duration_Max) + SDG.Move_Amount, pos_y), null, Color.White, 0, new Vector2(image_covers[incoming].Width / 2, image_covers[incoming].Height / 2), MathHelper.Lerp(0.3f, 0.25f - 0.0001f * Math.Abs(640 + (incoming * SDG.Duration_Max) - (SDG.Image * SDG.Duration_Max) + SDG.Move_Amount - 640), (float)SDG.Move_Duration / SDG.Duration_Max), SpriteEffects.None, 0);
       }
       for (int x = 0; x < image_covers.Length; x++) {
         spriteBatch.Draw(image_covers[x], new Vector2(64 + (x * SDG.Width), pos_y_2), null, Color.White, 0, new Vector2(0, image_covers[x].Height / 2), SDG.Scale, SpriteEffects.None, 0);
