@@ -181,11 +181,12 @@ namespace Microsoft.Xna.Framework.GamerServices
 
 		public override void Update(GameTime gameTime)
 		{
-			GamePadState[] now = new GamePadState[4];
-			for (int x = 0; x < 4; x++) now[x] = GamePad.GetState((PlayerIndex)x);
 			Dialog dialog = Guide.Showing;
-			if (dialog != null) Guide.Update(now[(int)dialog.Player], before[(int)dialog.Player]);
-			Array.Copy(now, before, 4);
+			for (int x = 0; x < before.Length; x++) {
+				GamePadState now = GamePad.GetState((PlayerIndex)x);
+				if (dialog != null && x == (int)dialog.Player) Guide.Update(now, before[x]);
+				before[x] = now;
+			}
 		}
 
 		public override void Draw(GameTime gameTime)
